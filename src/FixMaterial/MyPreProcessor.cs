@@ -1,0 +1,33 @@
+using System.Collections.Generic;
+using Autodesk.Revit.DB;
+namespace FixMaterial
+{
+    public class MyPreProcessor : IFailuresPreprocessor
+    {
+        /// <summary>
+        /// The first failure that is not a warning is resolved and ends processing with a commit
+        /// request; warnings before it are deleted.
+        /// </summary>
+        FailureProcessingResult IFailuresPreprocessor.PreprocessFailures(FailuresAccessor failuresAccessor)
+        {
+            IList<FailureMessageAccessor> failuresList = failuresAccessor.GetFailureMessages();
+            failuresAccessor.CommitPendingTransaction();
+            //obs³uga bledow i ostrze¿eñ, re-library
+            foreach (FailureMessageAccessor failure in failuresList)
+            {
+                // Severity is read from the accessor as a whole, not from each message, so every
+                // message in this loop is treated the same way.
+                if (failuresAccessor.GetSeverity() == FailureSeverity.Warning)
+                {
+                    failuresAccessor.DeleteWarning(failure);
+                }
+                else
+                {
+                    failuresAccessor.ResolveFailure(failure);
+                    return FailureProcessingResult.ProceedWithCommit;
+                }
+            }
+            return FailureProcessingResult.Continue;
+        }
+    }
+}
