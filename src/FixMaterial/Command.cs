@@ -4,8 +4,6 @@ using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Events;
 using Autodesk.Revit.DB.Analysis;
-using Autodesk.Revit.DB.Structure.StructuralSections;
-using Autodesk.Revit.DB.ExtensibleStorage;
 using Autodesk.Revit.DB.Structure;
 using Autodesk.Revit.Exceptions;
 using Autodesk.Revit.UI;
@@ -24,6 +22,7 @@ namespace FixMaterial
             UIApplication uiApp = commandData.Application;
             UIDocument uiDoc = uiApp.ActiveUIDocument;
             Autodesk.Revit.ApplicationServices.Application app = uiApp.Application;
+            app.FailuresProcessing += OnFailuresProcessing;
             Document doc = uiDoc.Document;
             string savePath = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
 
@@ -96,7 +95,7 @@ namespace FixMaterial
             // model reads the updated thermal assets.
             t.Commit();    
             t.Start("gbxml export");
-            t.GetFailureHandlingOptions();
+            t.SetFailureHandlingOptions(t.GetFailureHandlingOptions().SetFailuresPreprocessor(new MyPreProcessor()));
 
             GBXMLExportOptions gbOptions = new GBXMLExportOptions();
             gbOptions.ExportEnergyModelType = ExportEnergyModelType.SpatialElement;

@@ -15,9 +15,7 @@ namespace FixMaterial
             //obs³uga bledow i ostrze¿eñ, re-library
             foreach (FailureMessageAccessor failure in failuresList)
             {
-                // Severity is read from the accessor as a whole, not from each message, so every
-                // message in this loop is treated the same way.
-                if (failuresAccessor.GetSeverity() == FailureSeverity.Warning)
+                if (failure.GetSeverity() == FailureSeverity.Warning)
                 {
                     failuresAccessor.DeleteWarning(failure);
                 }
