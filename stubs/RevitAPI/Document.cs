@@ -30,7 +30,7 @@ namespace Autodesk.Revit.DB
 
         public ElementId Id { get; } = new ElementId();
 
-        public string Name { get; set; }
+        public string Name { get; }
     }
 
     public class Document
