@@ -186,7 +186,10 @@ namespace FixMaterial
                     energyDataSettings.IncludeThermalProperties = false;
                     EnergyAnalysisDetailModel.Create(doc, options);
                     t.Commit();
-                    doc.Export(savePath, path, gbOptions);
+                    if (!doc.Export(savePath, path, gbOptions))
+                    {
+                        return Result.Failed;
+                    }
                     TaskDialog.Show("Uwaga", "gbXML nie będzie zawierał materiałów, warstw i typu konstrukcji, jest to spowodowane brakiem dostęmpu do Konstrukcji w projekcie.", TaskDialogCommonButtons.Ok);
 
 

@@ -11,7 +11,6 @@ namespace FixMaterial
         FailureProcessingResult IFailuresPreprocessor.PreprocessFailures(FailuresAccessor failuresAccessor)
         {
             IList<FailureMessageAccessor> failuresList = failuresAccessor.GetFailureMessages();
-            failuresAccessor.CommitPendingTransaction();
             //obs³uga bledow i ostrze¿eñ, re-library
             foreach (FailureMessageAccessor failure in failuresList)
             {

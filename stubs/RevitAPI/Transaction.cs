@@ -70,11 +70,6 @@ namespace Autodesk.Revit.DB
         {
             transaction.failures.Remove(failure);
         }
-
-        /// <summary>The changes are kept already: nothing here is ever rolled back.</summary>
-        public void CommitPendingTransaction()
-        {
-        }
     }
 
     public class Transaction
