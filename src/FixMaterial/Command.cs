@@ -115,9 +115,6 @@ namespace FixMaterial
             energyDataSettings.IncludeThermalProperties = true;//to mo¿e tutaj pomóc
             energyDataSettings.ExportDefaults = false;
 
-            
-            ElementId elemId = energyDataSettings.Id;
-            Element elem = doc.GetElement(elemId);
             EnergyAnalysisDetailModelOptions options = new EnergyAnalysisDetailModelOptions();
             options.EnergyModelType = EnergyModelType.SpatialElement;
             // If the energy model cannot be created, the open transaction is still committed,

@@ -23,8 +23,6 @@ namespace FixMaterial
             }
 
             document.Regenerate();
-            ElementId elemId = EnergyDataSettings.GetFromDocument(document).Id;
-            Element elem = document.GetElement(elemId);
             EnergyAnalysisDetailModelOptions options = new EnergyAnalysisDetailModelOptions();
             EnergyAnalysisDetailModel.Create(document, options);
             t.Commit();
