@@ -77,8 +77,8 @@ namespace FixMaterial
                 pSetElem = PropertySetElement.Create(doc, test);
             }
 
-            FilteredElementCollector collector3 = new FilteredElementCollector(doc).OfClass(typeof(Material));
-            foreach (Element e in collector3)
+            FilteredElementCollector materialCollector = new FilteredElementCollector(doc).OfClass(typeof(Material));
+            foreach (Element e in materialCollector)
             {
                 Material mat = e as Material;
                 // Only materials with no thermal asset are pointed at the placeholder; existing
@@ -142,16 +142,16 @@ namespace FixMaterial
 
             string fileName = "";
             string path = "";
-            System.Windows.Forms.SaveFileDialog Window = new System.Windows.Forms.SaveFileDialog();
-            Window.Filter = "gbXML (*.xml)|*.xml";
-            Window.FilterIndex = 1;
-            Window.SupportMultiDottedExtensions = false;
-            Window.DefaultExt = ".xml";
-            Window.FileName = System.IO.Path.Combine(savePath ?? "", doc.Title);
-            System.Windows.Forms.DialogResult result = Window.ShowDialog();
+            System.Windows.Forms.SaveFileDialog saveFileDialog = new System.Windows.Forms.SaveFileDialog();
+            saveFileDialog.Filter = "gbXML (*.xml)|*.xml";
+            saveFileDialog.FilterIndex = 1;
+            saveFileDialog.SupportMultiDottedExtensions = false;
+            saveFileDialog.DefaultExt = ".xml";
+            saveFileDialog.FileName = System.IO.Path.Combine(savePath ?? "", doc.Title);
+            System.Windows.Forms.DialogResult result = saveFileDialog.ShowDialog();
             if (result == System.Windows.Forms.DialogResult.OK)
             {
-                fileName = Window.FileName;
+                fileName = saveFileDialog.FileName;
             }
             else
             {
