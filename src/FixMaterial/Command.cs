@@ -141,7 +141,7 @@ namespace FixMaterial
             }
 
             string fileName = "";
-            string path = "";
+            string name = "";
             System.Windows.Forms.SaveFileDialog saveFileDialog = new System.Windows.Forms.SaveFileDialog();
             saveFileDialog.Filter = "gbXML (*.xml)|*.xml";
             saveFileDialog.FilterIndex = 1;
@@ -157,19 +157,19 @@ namespace FixMaterial
             {
                 fileName = null;
             }
-            // A cancelled dialog leaves path empty, so the check below skips the export entirely.
+            // A cancelled dialog leaves name empty, so the check below skips the export entirely.
             if (fileName != null)
             {
-                path = System.IO.Path.GetFileName(fileName);
+                name = System.IO.Path.GetFileName(fileName);
                 savePath = System.IO.Path.GetDirectoryName(fileName);
             }
-            if (savePath != null && path != "")
+            if (savePath != null && name != "")
             {
                 try
                 {
                     // The energy model must already exist and be committed here, because the
                     // export runs outside any transaction.
-                    if (!doc.Export(savePath, path, gbOptions))
+                    if (!doc.Export(savePath, name, gbOptions))
                     {
                         TaskDialog.Show("Export do gbXML", "Wyst№piі bі№d, prawdopodobnie uїytkownik nie posiada odpowiednich uprawnieс do folderu w ktуrym znajduje siк projekt programu Revit", TaskDialogCommonButtons.Ok, TaskDialogResult.Ok);
                     }
@@ -183,7 +183,7 @@ namespace FixMaterial
                     energyDataSettings.IncludeThermalProperties = false;
                     EnergyAnalysisDetailModel.Create(doc, options);
                     t.Commit();
-                    if (!doc.Export(savePath, path, gbOptions))
+                    if (!doc.Export(savePath, name, gbOptions))
                     {
                         return Result.Failed;
                     }
